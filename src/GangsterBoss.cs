@@ -91,7 +91,8 @@ public class GangsterBoss : MonoBehaviour
         
 
         print("TIME: " + timer);
-        // The reaction time is capped at 9 seconds before it is reported.
+        // The reaction time is capped at 9 seconds and reported in whole seconds, which index the
+        // GUI's reaction strings.
         if (timer > 9) timer = 9; //If the timer is above the maximum value, this will correct it
 
         // No time is reported on the first kill after start or ResetTarget, because the timer has
@@ -100,7 +101,7 @@ public class GangsterBoss : MonoBehaviour
         {//If the game object has already initalized
             GameObject GUIName = null;
             GUIName = GameObject.Find("/GUI");
-            GUIName.BroadcastMessage("DisplayReactionSpeed", timer, SendMessageOptions.DontRequireReceiver);
+            GUIName.BroadcastMessage("DisplayReactionSpeed", (int)timer, SendMessageOptions.DontRequireReceiver);
          }
         initalized = true;
 

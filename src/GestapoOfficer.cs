@@ -87,7 +87,8 @@ public class GestapoOfficer : MonoBehaviour
         
 
         print("TIME: " + timer);
-        // The reaction time is capped at 9 seconds before it is reported.
+        // The reaction time is capped at 9 seconds and reported in whole seconds, which index the
+        // GUI's reaction strings.
         if (timer > 9) timer = 9; //If the timer is above the maximum value, this will correct it
 
         // No time is reported on the first kill after start or ResetTarget, because the timer has
@@ -97,7 +98,7 @@ public class GestapoOfficer : MonoBehaviour
             //If the game object has already initalized
             GameObject GUIName = null;
             GUIName = GameObject.Find("/GUI");
-            GUIName.BroadcastMessage("DisplayReactionSpeed", timer, SendMessageOptions.DontRequireReceiver);
+            GUIName.BroadcastMessage("DisplayReactionSpeed", (int)timer, SendMessageOptions.DontRequireReceiver);
          }
         initalized = true;
 

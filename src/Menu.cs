@@ -149,9 +149,9 @@ public class Menu : MonoBehaviour
 				  if(GUI.Button(new Rect(SW * .06f,SH * .25f,SW * .18f,SH * .11f), string.Empty,mySkin.customStyles[1])){
 						if(PlayerPrefs.GetString("SoundOn")=="True")
 							audio.PlayOneShot(buttonClick);
-						// Starts the activity indicator before loading build scene 1.
+						// Starts the activity indicator before loading build scene 2, the gun demo.
 						StartCoroutine(Load());
-						Application.LoadLevel(1);
+						Application.LoadLevel(2);
 						print ("adds");
 				  }
 		  
