@@ -43,6 +43,7 @@ namespace UnityEngine
         public static void Load(int n)
         {
             foreach (GameObject g in roots.ToList()) Destroyed(g);
+            level = null;
             Console.WriteLine("level: " + n);
             Scenes[n]();
         }

@@ -97,7 +97,11 @@ namespace UnityEngine
             {
                 double m12 = 2 * (y * z - w * x), m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
                 double m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
-                return new Vector3(Degrees(Math.Asin(Math.Clamp(-m12, -1, 1))), Degrees(Math.Atan2(m02, m22)), Degrees(Math.Atan2(m10, m11)));
+                double m20 = 2 * (x * z - w * y), m00 = 1 - 2 * (y * y + z * z);
+                double ex = Math.Asin(Math.Clamp(-m12, -1, 1));
+                // Looking straight up or down, Y and Z turn about the same axis: Z is read as 0.
+                if (Math.Abs(m12) > 0.9999) return new Vector3(Degrees(ex), Degrees(Math.Atan2(-m20, m00)), 0);
+                return new Vector3(Degrees(ex), Degrees(Math.Atan2(m02, m22)), Degrees(Math.Atan2(m10, m11)));
             }
         }
 
