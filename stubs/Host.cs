@@ -155,10 +155,10 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Scripts() => Active<MonoBehaviour>().Where(s => s.enabled).ToList();
 
-        static void Call(MonoBehaviour script, string method, params object[] args)
+        static void Call(MonoBehaviour script, string method)
         {
             MethodInfo m = script.GetType().GetMethod(method, Methods);
-            if (m != null) Call(script, m, args);
+            if (m != null) Call(script, m, null);
         }
 
         // A script's exception is printed and the frame goes on, as the engine logs it.
@@ -181,8 +181,8 @@ namespace UnityEngine
             foreach (MonoBehaviour s in target.components.OfType<MonoBehaviour>().ToList())
             {
                 MethodInfo m = s.GetType().GetMethod(method, Methods);
-                ParameterInfo[] parameters = m?.GetParameters();
                 if (m == null) continue;
+                ParameterInfo[] parameters = m.GetParameters();
                 if (parameters.Length == 1 && !parameters[0].ParameterType.IsInstanceOfType(value))
                     Console.WriteLine($"Failed to call function {method} of class {s.GetType().Name}: a {value?.GetType().Name} does not fit its {parameters[0].ParameterType.Name} parameter");
                 else Call(s, m, new[] { value });

@@ -138,13 +138,10 @@ namespace UnityEngine
         internal GameObject go;
         public GameObject gameObject => go;
         public Transform transform => go.transform;
-        public string tag => go.tag;
         public override string name { get => go.name; set => go.name = value; }
         public Renderer renderer => go.renderer;
         public AudioSource audio => go.audio;
-        public Rigidbody rigidbody => go.rigidbody;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public Component GetComponent(string type) => go.GetComponent(type);
         public void BroadcastMessage(string methodName, object value, SendMessageOptions options) => go.BroadcastMessage(methodName, value, options);
     }

@@ -196,7 +196,7 @@ namespace UnityScript.Lang
     {
         readonly List<object> items = new List<object>();
         public int length => items.Count;
-        public object this[int index] { get => items[index]; set => items[index] = value; }
+        public object this[int index] => items[index];
         public void Unshift(object item) => items.Insert(0, item);
         public void Clear() => items.Clear();
 
