@@ -98,7 +98,6 @@ namespace UnityEngine
         }
 
         public bool active { get => activeSelf; set => activeSelf = value; }
-        internal bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public GameObject gameObject => this;
         public Transform transform => (Transform)components[0];
         public Renderer renderer => GetComponent<Renderer>();
