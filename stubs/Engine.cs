@@ -100,8 +100,11 @@ namespace UnityEngine
         internal Vector3 Min => transform.TransformPoint(center) - size / 2;
         internal Vector3 Max => transform.TransformPoint(center) + size / 2;
 
-        internal bool Overlaps(Collider other) =>
-            Enumerable.Range(0, 3).All(i => Min[i] < other.Max[i] && other.Min[i] < Max[i]);
+        internal bool Overlaps(Collider other)
+        {
+            Vector3 min = Min, max = Max, otherMin = other.Min, otherMax = other.Max;
+            return Enumerable.Range(0, 3).All(i => min[i] < otherMax[i] && otherMin[i] < max[i]);
+        }
 
         internal bool Hit(Vector3 origin, Vector3 direction, out RaycastHit hit)
         {
@@ -148,8 +151,9 @@ namespace UnityEngine
         {
             hitInfo = default;
             bool found = false;
+            direction = direction.normalized;
             foreach (Collider c in Host.Active<Collider>())
-                if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Hit(origin, direction.normalized, out RaycastHit hit)
+                if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Hit(origin, direction, out RaycastHit hit)
                     && hit.distance <= distance && (!found || hit.distance < hitInfo.distance))
                 {
                     hitInfo = hit;
