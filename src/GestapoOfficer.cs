@@ -105,6 +105,7 @@ public class GestapoOfficer : MonoBehaviour
         // After 5 seconds the texture, damage, spring and timer go back to their starting state,
         // and the timer restarts to measure the next reaction.
         yield return new WaitForSeconds(5);//The target appears again after 5 seconds
+        Destroy(renderer.material.mainTexture); //The shot copy is freed before a clean one is made
         renderer.material.mainTexture = originalTexture;
         Texture2D tempTexture = Instantiate(renderer.material.mainTexture) as Texture2D;
         renderer.material.mainTexture = tempTexture;

@@ -429,10 +429,10 @@ public class TommyGun_action : MonoBehaviour {
                 // UVs are turned into pixels, for example u=0.5 on a 512-wide map gives x=256. The
                 // patch starts 16 pixels left of and below that point, which centres it only for a
                 // 32x32 bullethole texture.
-                pixelUV.x = pixelUV.x * tex.width;
-                pixelUV.y = pixelUV.y * tex.height;
+                pixelUV.x = Mathf.Clamp(pixelUV.x * tex.width, 16, tex.width - myTexture.width + 16);
+                pixelUV.y = Mathf.Clamp(pixelUV.y * tex.height, 16, tex.height - myTexture.height + 16);
                 // The read and write regions must lie inside the texture, and the texture must be
-                // readable. Hits near an edge put them out of bounds.
+                // readable. Hits near an edge move the patch in, so it stays inside.
                 lastPixels = tex.GetPixels((int) (pixelUV.x - 16), (int) (pixelUV.y - 16), myTexture.width, myTexture.height, 0);
                 Color[] newColorList = new Color[lastPixels.Length];
                 for (int p = 0; p < lastPixels.Length; p++)

@@ -173,6 +173,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
+        public static float Clamp(float value, float min, float max) => Math.Max(min, Math.Min(max, value));
     }
 
     public static class Random

@@ -171,6 +171,8 @@ public class GunDemoTests : Play
         Press(">>> ACTION MODE");
         Host.Mouse(120, 300);
         Host.Run(0.5f);
+        // The hits land 2 cm in from the target's left edge, where the bullethole patch is moved in.
+        Find("Gangster Boss").transform.position += new Vector3(0.48f, 0, 0);
         Gun.rpmCount = 5;
         Host.Key(KeyCode.Space, true);
         Host.Run(1);
@@ -184,7 +186,7 @@ public class GunDemoTests : Play
         GameObject target = Find("Gangster Boss");
         var painted = (Texture2D)target.renderer.material.mainTexture;
         Assert.NotSame(clean, painted);
-        Assert.Contains(painted.GetPixels(0, 0, 256, 256, 0), c => c.r < 0.5f);
+        Assert.Contains(painted.GetPixels(0, 0, 16, 256, 0), c => c.r < 0.5f);
         Assert.DoesNotContain(clean.GetPixels(0, 0, 256, 256, 0), c => c.r < 1);
         Assert.Equal(5, target.GetComponent<GangsterBoss>().currentDamage);
         Assert.False(Find("Bullet1"));
@@ -234,6 +236,11 @@ public class GunDemoTests : Play
         officer.HitDistance(8);
         officer.ApplyDamage("Head");
         Assert.Equal(4, officer.currentDamage);
+        Texture used = officer.renderer.material.mainTexture;
+        officer.ApplyDamage("Head");
+        officer.ApplyDamage("Head");
+        Host.Run(5.1f);
+        Assert.False(used);
     }
 
     [Fact]
