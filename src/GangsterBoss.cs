@@ -87,7 +87,6 @@ public class GangsterBoss : MonoBehaviour
     
     public virtual IEnumerator Finished()
     {
-        bool initalize1 = true; //For BoolValue restart
         
 
         print("TIME: " + timer);
@@ -97,7 +96,7 @@ public class GangsterBoss : MonoBehaviour
 
         // No time is reported on the first kill after start or ResetTarget, because the timer has
         // not been started by a respawn yet.
-        if (initalized == initalize1) //Broadcast message for the GUI object, have switch between two states 
+        if (initalized) //Broadcast message for the GUI object, have switch between two states 
         {//If the game object has already initalized
             GameObject GUIName = null;
             GUIName = GameObject.Find("/GUI");

@@ -83,7 +83,6 @@ public class GestapoOfficer : MonoBehaviour
     
     public virtual IEnumerator Finished()
     {
-        bool initalize1 = true; //For BoolValue restart
         
 
         print("TIME: " + timer);
@@ -93,7 +92,7 @@ public class GestapoOfficer : MonoBehaviour
 
         // No time is reported on the first kill after start or ResetTarget, because the timer has
         // not been started by a respawn yet.
-        if (initalized == initalize1) //Broadcast message for the GUI object, have switch between two states 
+        if (initalized) //Broadcast message for the GUI object, have switch between two states 
         {
             //If the game object has already initalized
             GameObject GUIName = null;

@@ -177,10 +177,9 @@ public class TommyGun_action : MonoBehaviour {
     
     public System.Collections.IEnumerator MagazineMounting()
     {
-        bool z = true;
         if (this.Magazine != null)
         {
-            if (DrumMagazine == z)
+            if (DrumMagazine)
             {
                 // A drum is mounted when x < 0.01, so this branch removes it by sliding along +X
                 // to 0.15. A stick magazine instead drops along Y to -0.08.
@@ -236,8 +235,7 @@ public class TommyGun_action : MonoBehaviour {
     
     public System.Collections.IEnumerator MagazineForAction()
     {
-        bool a = true;
-        if (a != DrumMagazine)
+        if (!DrumMagazine)
         {
             targetPos1 = -0.08f;
         }
@@ -328,10 +326,9 @@ public class TommyGun_action : MonoBehaviour {
     
     public void PullTrigger()
     {
-        bool a = true;
         // The click plays only when the bolt is cocked and there is no magazine or it is empty.
         // triggered stops it repeating until the bolt is cycled again.
-        if (actuatorIsLoaded == a && !magazineIsMounted || (actuatorIsLoaded == a && rpmCount <= 0) )
+        if (actuatorIsLoaded && !magazineIsMounted || (actuatorIsLoaded && rpmCount <= 0) )
         {
             if (!triggered)
             {
@@ -493,7 +490,6 @@ public class TommyGun_action : MonoBehaviour {
     
     public void Update()
     {
-        bool cq = true;
         // Both rays start at bulletExit and travel along its local -Z, so forward for the barrel
         // is negative Z.
         Vector3 direction = bulletExit.transform.TransformDirection(0f, 0f, -1f);
@@ -538,7 +534,7 @@ public class TommyGun_action : MonoBehaviour {
                     StartCoroutine_Auto(MagazineMounting());
                 }
                 
-                if (maintenanceMode == cq)
+                if (maintenanceMode)
                 {
                     if (theChosenOne == FixedStock && !mountFixedStock)
                     {
@@ -561,7 +557,7 @@ public class TommyGun_action : MonoBehaviour {
                 {
                     // Auto fire is armed only with a magazine in place. PullTrigger still animates
                     // the trigger in either case.
-                    if (magazineIsMounted == cq)
+                    if (magazineIsMounted)
                     {
                         ShootFullAuto = true;
                     }
@@ -588,13 +584,12 @@ public class TommyGun_action : MonoBehaviour {
     
     public System.Collections.IEnumerator ResetActuator()
     {
-        bool a = true;
         P7 = 0f;
         triggerPulled = false;
         yield return new WaitForSeconds(0.1f);
         // After full-auto ends, the bolt is sent back to cocked at 0.055 so the next trigger pull
         // can fire again.
-        if (ShootFullAuto == a)
+        if (ShootFullAuto)
         {
             ShootFullAuto = false;
             triggered = false;
@@ -609,9 +604,8 @@ public class TommyGun_action : MonoBehaviour {
     
     public void FixedUpdate()
     {
-        bool ic = true;
         float lerpSlider;
-        if (ShootFullAuto == ic && magazineIsMounted == ic && rpmCount > 0)
+        if (ShootFullAuto && magazineIsMounted && rpmCount > 0)
         {
             if (Actuator.localPosition.z > 0.05f)
             {
@@ -662,12 +656,12 @@ public class TommyGun_action : MonoBehaviour {
                 StartCoroutine_Auto(ResetActuator());
             }
         }
-        if (Recoil == ic)
+        if (Recoil)
         {
             // P6 is reset to 0 on every shot, so the recoil kick and the return to rest both
             // restart their easing from zero.
             P6 += Time.deltaTime * 10;
-            if (Actuator.localPosition.z < -0.023f && ShootFullAuto == ic && magazineIsMounted == ic && rpmCount > 0)
+            if (Actuator.localPosition.z < -0.023f && ShootFullAuto && magazineIsMounted && rpmCount > 0)
             {
                 Vector3 positioning = mainTransform.localPosition;
                 // Random.Range with min -0.01 and max -0.02 still returns a value in [-0.02,
@@ -694,7 +688,7 @@ public class TommyGun_action : MonoBehaviour {
         {
             // Mounted state comes only from the part's position, never from a flag. A drum counts
             // as mounted when x < 0.01, a stick magazine when y > -0.01.
-            if ((DrumMagazine == ic && this.Magazine.localPosition.x < 0.01f) || (!DrumMagazine && this.Magazine.localPosition.y > -0.01f))
+            if ((DrumMagazine && this.Magazine.localPosition.x < 0.01f) || (!DrumMagazine && this.Magazine.localPosition.y > -0.01f))
             {
                 magazineIsMounted = true;
             }
@@ -702,13 +696,13 @@ public class TommyGun_action : MonoBehaviour {
             {
                 magazineIsMounted = false;
             }
-            if (mountMagazine == ic)
+            if (mountMagazine)
             {
                 // P1 reaches 1 after 1.6 s. MagazineMounting clears mountMagazine after 1 s, when
                 // P1 is about 0.63. Because Lerp starts each step from the current position, the
                 // part is still very close to its target by then.
                 P1 += Time.deltaTime / 1.6f;
-                if (DrumMagazine == ic)
+                if (DrumMagazine)
                 {
                     Vector3 position = this.Magazine.localPosition;
                     position.x = Mathf.Lerp(this.Magazine.localPosition.x, this.targetPos1, P1);
@@ -733,7 +727,7 @@ public class TommyGun_action : MonoBehaviour {
         {
             fixedstockIsMounted = false;
         }
-        if (mountFixedStock == ic)
+        if (mountFixedStock)
         {
             P2 += Time.deltaTime;
             Vector3 position = FixedStock.localPosition;
@@ -750,14 +744,14 @@ public class TommyGun_action : MonoBehaviour {
         {
             handgripIsMounted = false;
         }
-        if (mountHandGripZ == ic)
+        if (mountHandGripZ)
         {
             P3 += Time.deltaTime;
             Vector3 position = HandGrip.localPosition;
             position.z = Mathf.Lerp(HandGrip.localPosition.z, targetPos3, P3);
             HandGrip.localPosition = position;
         }
-        if (mountHandGripY == ic)
+        if (mountHandGripY)
         {
             P3 += Time.deltaTime;
             Vector3 position = HandGrip.localPosition;
@@ -765,7 +759,7 @@ public class TommyGun_action : MonoBehaviour {
             HandGrip.localPosition = position;
         }
     
-        if (mountSight == ic)
+        if (mountSight)
         {
             P4 += Time.deltaTime;
             Vector3 rotation = RearSight.localEulerAngles;
@@ -773,7 +767,7 @@ public class TommyGun_action : MonoBehaviour {
             RearSight.localEulerAngles = rotation;
         }
     
-        if (triggerPulled == ic)
+        if (triggerPulled)
         {
             P7 += Time.deltaTime * 5;
             Vector3 rotation = PistolTrigger.localEulerAngles;
@@ -800,9 +794,9 @@ public class TommyGun_action : MonoBehaviour {
                 actuatorIsLoaded = true;
             }
         }
-        if (loadActuator == ic)
+        if (loadActuator)
         {
-            if (actuatorIsLoaded == ic)
+            if (actuatorIsLoaded)
             {
                 // When the bolt is loaded it moves slowly at 0.75 per second, which is the cocking
                 // pull. When unloaded it snaps forward at 10 per second.

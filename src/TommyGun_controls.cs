@@ -25,9 +25,8 @@ public class TommyGun_controls : MonoBehaviour
 	
     public virtual void  OnGUI ()
     {
-        bool moveKey = true;
         GUI.color = Color.red; //Color of the GUI button that changes to the Action Mode, when moveByKeys is true
-        if (moveByKeys == moveKey)
+        if (moveByKeys)
         {
             if (GUI.Button(new Rect(70, 120, 150, 50), ">>> ACTION MODE"))
             {
@@ -96,7 +95,6 @@ public class TommyGun_controls : MonoBehaviour
     }
     public virtual void  Update ()
     {
-        bool y = true;
         // P1 grows by 5 per second and is reset to 0 on each mode switch, so Lerp reaches its
         // target in about 0.2 seconds; after that it stays clamped at 1.
         P1 += Time.deltaTime * 5;
@@ -125,7 +123,7 @@ public class TommyGun_controls : MonoBehaviour
         { //The Actuator behavior
             // ShootFullAuto is set only while a magazine is mounted, so Space with no magazine
             // still calls PullTrigger but without full auto.
-            if (actionScript.magazineIsMounted == y) actionScript.ShootFullAuto = true; //For full auto mode
+            if (actionScript.magazineIsMounted) actionScript.ShootFullAuto = true; //For full auto mode
             actionScript.PullTrigger(); //Actuator action no.1
         }//The ShootFullAuto == true - simulate that pressing the left mouse button
         // Releasing Space starts the actuator reset coroutine, which pairs with the PullTrigger
@@ -155,7 +153,7 @@ public class TommyGun_controls : MonoBehaviour
         }
 
         
-        if (moveByKeys == y)
+        if (moveByKeys)
         {
             // Keyboard axes are scaled to 5 degrees per frame for yaw in world space and 3 degrees
             // per frame for pitch in local space.
@@ -165,13 +163,13 @@ public class TommyGun_controls : MonoBehaviour
             transform.Rotate(-vertical, 0, 0); //Using the Key input actions, Look at explore GUIText
         }
         else
-            if (moveByMouse == y)
+            if (moveByMouse)
             { //This is the main move behavior for the action mode and the mouse position
             
             Vector2 vec = Input.mousePosition;
             float startAngle=default(float);
             
-            if (actionScript.magazineIsMounted == y)
+            if (actionScript.magazineIsMounted)
             {
                 // P2 and P3 are opposing timers; resetting one each frame restarts its blend
                 // whenever the magazine state flips, giving a 0.2 second swing of the left yaw
