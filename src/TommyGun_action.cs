@@ -1,6 +1,6 @@
 using UnityEngine;
 
-[global::System.Serializable]
+[System.Serializable]
 public class TommyGun_action : MonoBehaviour {
     
     public string GunName;
@@ -15,7 +15,7 @@ public class TommyGun_action : MonoBehaviour {
     
     public bool RearSightIsUp = true;
     
-    public System.Boolean maintenanceMode = true;
+    public bool maintenanceMode = true;
     
     public Transform Actuator;
     
@@ -384,7 +384,7 @@ public class TommyGun_action : MonoBehaviour {
     public System.Collections.IEnumerator exitShell()
     {
         Rigidbody cloneShell = null;
-        cloneShell = (Rigidbody) UnityEngine.Object.Instantiate(Shell, bulletPoint.position, bulletPoint.rotation);
+        cloneShell = (Rigidbody) Instantiate(Shell, bulletPoint.position, bulletPoint.rotation);
         cloneShell.transform.parent = Actuator.transform;
         Vector3 shellPosition = cloneShell.transform.localPosition;
         // The shell is offset 0.05 along the bolt's local Z before it is released, so it does not
@@ -396,11 +396,11 @@ public class TommyGun_action : MonoBehaviour {
             GameObject cloneDust = null;
             if (hitTarget.tag == "ShootingTarget")
             {
-                cloneDust = (GameObject) UnityEngine.Object.Instantiate(hitBlood, hitPoint, Quaternion.LookRotation(hitPointNormal));
+                cloneDust = (GameObject) Instantiate(hitBlood, hitPoint, Quaternion.LookRotation(hitPointNormal));
             }
             else
             {
-                cloneDust = (GameObject) UnityEngine.Object.Instantiate(hitDust, hitPoint, Quaternion.LookRotation(hitPointNormal));
+                cloneDust = (GameObject) Instantiate(hitDust, hitPoint, Quaternion.LookRotation(hitPointNormal));
                 if (hitTarget.renderer)
                 {
                     ParticleSystem emitter = cloneDust.GetComponent(typeof(ParticleSystem)) as ParticleSystem;
@@ -408,8 +408,8 @@ public class TommyGun_action : MonoBehaviour {
                     emitter.renderer.material.color = hitTarget.renderer.material.color;
                 }
                 GameObject cloneBullethole = null;
-                cloneBullethole = (GameObject) UnityEngine.Object.Instantiate(bulletHoleGround, hitPoint, Quaternion.LookRotation(hitPointNormal));
-                UnityEngine.Object.Destroy(cloneBullethole.gameObject, 5f);
+                cloneBullethole = (GameObject) Instantiate(bulletHoleGround, hitPoint, Quaternion.LookRotation(hitPointNormal));
+                Destroy(cloneBullethole.gameObject, 5f);
             }
             // Dust is parented to the target so it follows the target if it moves. It is destroyed
             // after 2 s.
@@ -417,7 +417,7 @@ public class TommyGun_action : MonoBehaviour {
             {
                 cloneDust.transform.parent = hitTarget.transform;
             }
-            UnityEngine.Object.Destroy(cloneDust.gameObject, 2f);
+            Destroy(cloneDust.gameObject, 2f);
             if (hitTarget.tag == "ShootingTarget")
             {
                 // get texture maps!
@@ -462,7 +462,7 @@ public class TommyGun_action : MonoBehaviour {
         cloneShell.transform.parent = null;
         cloneShell.velocity = Actuator.transform.TransformDirection(new Vector3(-1.5f, Random.Range(1f, 2f), Random.Range(-0.1f, 0.1f)));
         cloneShell.AddRelativeTorque(Random.Range(-20, 20), Random.Range(-20, 20), Random.Range(-20, 20));
-        UnityEngine.Object.Destroy(cloneShell.gameObject, 3f);
+        Destroy(cloneShell.gameObject, 3f);
         barrelSmoke.enableEmission = true;
         barrelSpark.enableEmission = true;
         gunSmoke.enableEmission = true;
@@ -478,7 +478,7 @@ public class TommyGun_action : MonoBehaviour {
     public void Start()
     {
         rpmCount = MagazineRounds;
-        myTexture = bulletHoleTex as global::UnityEngine.Texture2D;
+        myTexture = bulletHoleTex;
         // The bullethole pixels are cached once. The texture must be readable, and its size sets
         // the patch size used on targets.
         pixels = myTexture.GetPixels(0, 0, myTexture.width, myTexture.height, 0);
@@ -493,7 +493,7 @@ public class TommyGun_action : MonoBehaviour {
         // Both rays start at bulletExit and travel along its local -Z, so forward for the barrel
         // is negative Z.
         Vector3 direction = bulletExit.transform.TransformDirection(0f, 0f, -1f);
-        RaycastHit bulletRayInfo = default(RaycastHit);
+        RaycastHit bulletRayInfo;
         if (Physics.Raycast(bulletExit.transform.position, direction, out bulletRayInfo, 100f, bullet_layerMask))
         {
             distanceToTarget = bulletRayInfo.distance;
@@ -509,7 +509,7 @@ public class TommyGun_action : MonoBehaviour {
             // hit at exactly the world origin would be treated as a miss too.
             hitPoint = new Vector3(0f, 0f, 0f);
         }
-        RaycastHit damageInfo = default(RaycastHit);
+        RaycastHit damageInfo;
         if (Physics.Raycast(bulletExit.transform.position, direction, out damageInfo, 100f, damage_layerMask))
         {
             // hitID carries only the collider name of the damage-layer hit. It is broadcast as
@@ -523,7 +523,7 @@ public class TommyGun_action : MonoBehaviour {
         if (Input.GetMouseButtonDown(0))
         {
             Ray myRay = Camera.main.ScreenPointToRay(Input.mousePosition);
-            RaycastHit myHit = default(RaycastHit);
+            RaycastHit myHit;
             if (Physics.Raycast(myRay, out myHit, 10f) && myHit.collider.transform.IsChildOf(transform))
             {
                 Transform theChosenOne = myHit.collider.transform;
@@ -568,7 +568,7 @@ public class TommyGun_action : MonoBehaviour {
         if (Input.GetMouseButtonUp(0))
         {
             Ray myRay = Camera.main.ScreenPointToRay(Input.mousePosition);
-            RaycastHit myHit = default(RaycastHit);
+            RaycastHit myHit;
             if (Physics.Raycast(myRay, out myHit, 10f) && myHit.collider.transform.IsChildOf(transform))
             {
                 Transform theChosenOne = myHit.collider.transform;
@@ -627,15 +627,15 @@ public class TommyGun_action : MonoBehaviour {
                     if (!fireOddEven)
                     {
                         fireOddEven = true;
-                        audio.pitch = UnityEngine.Random.Range(1.45f, 1.55f);
-                        audio.volume = UnityEngine.Random.Range(0.5f, 0.7f);
+                        audio.pitch = Random.Range(1.45f, 1.55f);
+                        audio.volume = Random.Range(0.5f, 0.7f);
                         audio.Play();
                     }
                     else
                     {
                         fireOddEven = false;
-                        altFireSoundObject.audio.pitch = UnityEngine.Random.Range(1.45f, 1.55f);
-                        altFireSoundObject.audio.volume = UnityEngine.Random.Range(0.5f, 0.7f);
+                        altFireSoundObject.audio.pitch = Random.Range(1.45f, 1.55f);
+                        altFireSoundObject.audio.volume = Random.Range(0.5f, 0.7f);
                         altFireSoundObject.audio.Play();
                     }
                     StartCoroutine_Auto(exitShell());

@@ -167,7 +167,7 @@ public class TommyGun_controls : MonoBehaviour
             { //This is the main move behavior for the action mode and the mouse position
             
             Vector2 vec = Input.mousePosition;
-            float startAngle=default(float);
+            float startAngle=0;
             
             if (actionScript.magazineIsMounted)
             {
