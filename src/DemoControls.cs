@@ -124,11 +124,9 @@ public class DemoControls : MonoBehaviour {
        if (activeGun) {
            Destroy(activeGun.gameObject);
        }
-       GameObject newGun = null;
 
        // The new gun spawns at the world origin, turned 135 degrees about Y.
-       newGun = (GameObject)Instantiate(GunModels[param], new Vector3( 0f, 0f, 0f), Quaternion.Euler(new Vector3(0,135,0)));
-       activeGun = newGun;
+       activeGun = (GameObject)Instantiate(GunModels[param], new Vector3( 0f, 0f, 0f), Quaternion.Euler(new Vector3(0,135,0)));
 	   
 		allHits=0;//reset the accuracy when you change gun
 		allShots=0;

@@ -71,15 +71,13 @@ public class GangsterBoss : MonoBehaviour
         {//If target is hitten more than it is limited - Death of the target
             killed = true;
             //By change the damper on the Hinge joint for little value, the entity target will dropped off
-            float tempValue = 0.5f;
             // JointSpring is a struct, so it is copied, edited and assigned back for the change to
             // take effect.
             JointSpring tempSpring = HJoint.spring;
-            tempSpring.damper = tempValue;
+            tempSpring.damper = 0.5f;
             HJoint.spring = tempSpring;
-            int bb = -60; //Minus value for target position - REVERSED for the presentation
             JointSpring tempBSpring = HJoint.spring;
-            tempBSpring.targetPosition = bb;
+            tempBSpring.targetPosition = -60; //Minus value for target position - REVERSED for the presentation
             HJoint.spring = tempBSpring;
             StartCoroutine(Finished()); //Coroutine for the respanw target
         }
@@ -98,8 +96,7 @@ public class GangsterBoss : MonoBehaviour
         // not been started by a respawn yet.
         if (initalized) //Broadcast message for the GUI object, have switch between two states 
         {//If the game object has already initalized
-            GameObject GUIName = null;
-            GUIName = GameObject.Find("/GUI");
+            GameObject GUIName = GameObject.Find("/GUI");
             GUIName.BroadcastMessage("DisplayReactionSpeed", (int)timer, SendMessageOptions.DontRequireReceiver);
          }
         initalized = true;
@@ -114,13 +111,11 @@ public class GangsterBoss : MonoBehaviour
         currentDamage = 0;
         killed = false;
         
-        float initValue2 = 0.1f; //Opoosite values, the target is UP on the Chair
         JointSpring tempSpring2 = HJoint.spring;
-        tempSpring2.damper = initValue2;
+        tempSpring2.damper = 0.1f; //Opoosite values, the target is UP on the Chair
         HJoint.spring = tempSpring2;
-        int initValueInteger = 0;
         JointSpring tempBSpring2 = HJoint.spring;
-        tempBSpring2.targetPosition = initValueInteger;
+        tempBSpring2.targetPosition = 0;
         HJoint.spring = tempBSpring2;
 
         timer = 0; timerActive = true; //timer of real-time - Startup timer for real time reaction speed

@@ -383,8 +383,7 @@ public class TommyGun_action : MonoBehaviour {
     
     public System.Collections.IEnumerator exitShell()
     {
-        Rigidbody cloneShell = null;
-        cloneShell = (Rigidbody) Instantiate(Shell, bulletPoint.position, bulletPoint.rotation);
+        Rigidbody cloneShell = (Rigidbody) Instantiate(Shell, bulletPoint.position, bulletPoint.rotation);
         cloneShell.transform.parent = Actuator.transform;
         Vector3 shellPosition = cloneShell.transform.localPosition;
         // The shell is offset 0.05 along the bolt's local Z before it is released, so it does not
@@ -407,8 +406,7 @@ public class TommyGun_action : MonoBehaviour {
                     emitter.startColor = hitTarget.renderer.material.color;
                     emitter.renderer.material.color = hitTarget.renderer.material.color;
                 }
-                GameObject cloneBullethole = null;
-                cloneBullethole = (GameObject) Instantiate(bulletHoleGround, hitPoint, Quaternion.LookRotation(hitPointNormal));
+                GameObject cloneBullethole = (GameObject) Instantiate(bulletHoleGround, hitPoint, Quaternion.LookRotation(hitPointNormal));
                 Destroy(cloneBullethole.gameObject, 5f);
             }
             // Dust is parented to the target so it follows the target if it moves. It is destroyed

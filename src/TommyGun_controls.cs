@@ -38,8 +38,7 @@ public class TommyGun_controls : MonoBehaviour
                 moveByMouse = true;
                 P1 = 0;
                 actionScript.maintenanceMode = false;
-                GameObject LookAndFeel;
-                LookAndFeel = GameObject.Find("/GUI");
+                GameObject LookAndFeel = GameObject.Find("/GUI");
                 // The GUI object is found by the root path /GUI; if it is absent, Find returns
                 // null and this call throws.
                 LookAndFeel.BroadcastMessage("SetMode", false, SendMessageOptions.DontRequireReceiver);
@@ -57,11 +56,9 @@ public class TommyGun_controls : MonoBehaviour
                 P1 = 0;
                 actionScript.maintenanceMode = true;
                 actionScript.ToggleModeParts(true); //For 'collidors' only for maintenance parts
-                GameObject LookAndFeel;
-                LookAndFeel = GameObject.Find("/GUI");
+                GameObject LookAndFeel = GameObject.Find("/GUI");
                 LookAndFeel.BroadcastMessage("SetMode", true, SendMessageOptions.DontRequireReceiver);
-                GameObject mainCam;
-                mainCam = GameObject.FindWithTag("MainCamSlot");
+                GameObject mainCam = GameObject.FindWithTag("MainCamSlot");
                 Camera.mainCamera.transform.parent = mainCam.transform; //Get back to the main camera Slot - if was before in the Sight mode
                 Camera.mainCamera.transform.localPosition = new Vector3(0, 0, 0);
                 Camera.mainCamera.transform.localRotation = Quaternion.Euler(0, 0, 0);
@@ -71,8 +68,7 @@ public class TommyGun_controls : MonoBehaviour
             GUI.color = Color.red;
             if (GUI.Button(new Rect(70, 300, 150, 50), "SIGHT MODE [S]"))
             { //The simulation of sight of the gun
-                GameObject mainCam;
-                mainCam = GameObject.FindWithTag("MainCamSlot"); //The same behavior as before for maintenance
+                GameObject mainCam = GameObject.FindWithTag("MainCamSlot"); //The same behavior as before for maintenance
                 if (Camera.mainCamera.transform.parent == mainCam.transform)
                 {
                     Camera.mainCamera.transform.parent = SightCamSlot;
@@ -133,8 +129,7 @@ public class TommyGun_controls : MonoBehaviour
         // The S key works only outside maintenance mode, matching the SIGHT MODE button, which is
         // drawn only in action mode.
         if (Input.GetKeyDown(KeyCode.S) && actionScript.maintenanceMode == false) {
-            GameObject MainCam;
-            MainCam = GameObject.FindWithTag("MainCamSlot"); //Switch between sight and main camera slot
+            GameObject MainCam = GameObject.FindWithTag("MainCamSlot"); //Switch between sight and main camera slot
             // The camera toggles by its current parent: under the main slot it moves to
             // SightCamSlot, otherwise back; local position and rotation are zeroed so it sits
             // exactly on the slot.
