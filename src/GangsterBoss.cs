@@ -96,8 +96,8 @@ public class GangsterBoss : MonoBehaviour
         // not been started by a respawn yet.
         if (initalized) //Broadcast message for the GUI object, have switch between two states 
         {//If the game object has already initalized
-            GameObject GUIName = GameObject.Find("/GUI");
-            GUIName.BroadcastMessage("DisplayReactionSpeed", (int)timer, SendMessageOptions.DontRequireReceiver);
+            GameObject GUIObject = GameObject.Find("/GUI");
+            GUIObject.BroadcastMessage("DisplayReactionSpeed", (int)timer, SendMessageOptions.DontRequireReceiver);
          }
         initalized = true;
 

@@ -302,19 +302,19 @@ public class TommyGun_action : MonoBehaviour {
         yield break;
     }
     
-    public System.Collections.IEnumerator PlayAudio(Transform @object, float pause, AudioClip Clip, float Pitch)
+    public System.Collections.IEnumerator PlayAudio(Transform soundObject, float pause, AudioClip Clip, float Pitch)
     {
         // Clip and pitch are set on the object's own AudioSource. A later call on the same object
         // replaces a clip that is still waiting out its pause.
-        if (@object.audio)
+        if (soundObject.audio)
         {
             if (Clip)
             {
-                @object.audio.clip = Clip;
+                soundObject.audio.clip = Clip;
             }
             yield return new WaitForSeconds(pause);
-            @object.audio.pitch = Pitch;
-            @object.audio.Play();
+            soundObject.audio.pitch = Pitch;
+            soundObject.audio.Play();
             
         }
         else

@@ -58,8 +58,8 @@ public class TommyGun_controls : MonoBehaviour
                 actionScript.ToggleModeParts(true); //For 'collidors' only for maintenance parts
                 GameObject LookAndFeel = GameObject.Find("/GUI");
                 LookAndFeel.BroadcastMessage("SetMode", true, SendMessageOptions.DontRequireReceiver);
-                GameObject mainCam = GameObject.FindWithTag("MainCamSlot");
-                Camera.mainCamera.transform.parent = mainCam.transform; //Get back to the main camera Slot - if was before in the Sight mode
+                GameObject mainSlot = GameObject.FindWithTag("MainCamSlot");
+                Camera.mainCamera.transform.parent = mainSlot.transform; //Get back to the main camera Slot - if was before in the Sight mode
                 Camera.mainCamera.transform.localPosition = new Vector3(0, 0, 0);
                 Camera.mainCamera.transform.localRotation = Quaternion.Euler(0, 0, 0);
             } //Go back to the maintenance mdoe
@@ -68,15 +68,15 @@ public class TommyGun_controls : MonoBehaviour
             GUI.color = Color.red;
             if (GUI.Button(new Rect(70, 300, 150, 50), "SIGHT MODE [S]"))
             { //The simulation of sight of the gun
-                GameObject mainCam = GameObject.FindWithTag("MainCamSlot"); //The same behavior as before for maintenance
-                if (Camera.mainCamera.transform.parent == mainCam.transform)
+                GameObject mainSlot = GameObject.FindWithTag("MainCamSlot"); //The same behavior as before for maintenance
+                if (Camera.mainCamera.transform.parent == mainSlot.transform)
                 {
                     Camera.mainCamera.transform.parent = SightCamSlot;
                     Camera.mainCamera.transform.localPosition = new Vector3(0, 0, 0);
                     Camera.mainCamera.transform.localRotation = Quaternion.Euler(0, 0, 0);
                 }
                 else { //Here is the switch between two camera slots
-                    Camera.mainCamera.transform.parent = mainCam.transform;
+                    Camera.mainCamera.transform.parent = mainSlot.transform;
                     Camera.mainCamera.transform.localPosition = new Vector3(0, 0, 0);
                     Camera.mainCamera.transform.localRotation = Quaternion.Euler(0, 0, 0);
                 }
@@ -97,21 +97,17 @@ public class TommyGun_controls : MonoBehaviour
         if (!actionScript.maintenanceMode)
         {
             //The Lerp action fo the X and Z transformation - magazine hiding, DOWN and STRAIGHT  AHEAD
-            float lx0 = Mathf.Lerp(transform.localPosition.y, 0.05f, P1);
             // Each axis is written back through a copy because localPosition returns a struct;
             // setting its fields directly would change only the copy.
-            Vector3 V2 = transform.localPosition; V2.y = lx0; transform.localPosition = V2;
-            float lz0 = Mathf.Lerp(transform.localPosition.z, 0.2f, P1);
-            Vector3 V3 = transform.localPosition; V3.z = lz0; transform.localPosition = V3;
+            Vector3 positionY = transform.localPosition; positionY.y = Mathf.Lerp(transform.localPosition.y, 0.05f, P1); transform.localPosition = positionY;
+            Vector3 positionZ = transform.localPosition; positionZ.z = Mathf.Lerp(transform.localPosition.z, 0.2f, P1); transform.localPosition = positionZ;
         }
         else
         {//The Lerp action fo the X and Z transformation - magazine showing, UP and BACK
             // In maintenance mode the gun eases back to local y and z of 0, the opposite of the
             // action pose at y 0.05 and z 0.2.
-            float x3 = Mathf.Lerp(transform.localPosition.y, 0, P1);
-            Vector3 V6 = transform.localPosition; V6.y = x3; transform.localPosition = V6;
-            float z3 = Mathf.Lerp(transform.localPosition.z, 0, P1);
-            Vector3 V7 = transform.localPosition; V7.z = z3; transform.localPosition = V7;
+            Vector3 positionY = transform.localPosition; positionY.y = Mathf.Lerp(transform.localPosition.y, 0, P1); transform.localPosition = positionY;
+            Vector3 positionZ = transform.localPosition; positionZ.z = Mathf.Lerp(transform.localPosition.z, 0, P1); transform.localPosition = positionZ;
         }
         //Keys to control the pistol
         
@@ -129,11 +125,11 @@ public class TommyGun_controls : MonoBehaviour
         // The S key works only outside maintenance mode, matching the SIGHT MODE button, which is
         // drawn only in action mode.
         if (Input.GetKeyDown(KeyCode.S) && actionScript.maintenanceMode == false) {
-            GameObject MainCam = GameObject.FindWithTag("MainCamSlot"); //Switch between sight and main camera slot
+            GameObject mainSlot = GameObject.FindWithTag("MainCamSlot"); //Switch between sight and main camera slot
             // The camera toggles by its current parent: under the main slot it moves to
             // SightCamSlot, otherwise back; local position and rotation are zeroed so it sits
             // exactly on the slot.
-            if (Camera.mainCamera.transform.parent == MainCam.transform)
+            if (Camera.mainCamera.transform.parent == mainSlot.transform)
             {
                 Camera.mainCamera.transform.parent = SightCamSlot;
                 Camera.mainCamera.transform.localPosition = new Vector3(0, 0, 0);
@@ -141,7 +137,7 @@ public class TommyGun_controls : MonoBehaviour
             }
             else
             {
-                Camera.mainCamera.transform.parent = MainCam.transform;
+                Camera.mainCamera.transform.parent = mainSlot.transform;
                 Camera.mainCamera.transform.localPosition = new Vector3(0, 0, 0);
                 Camera.mainCamera.transform.localRotation = Quaternion.Euler(0, 0, 0);
             }
@@ -185,16 +181,14 @@ public class TommyGun_controls : MonoBehaviour
             {
                 // The mouse x maps linearly from startAngle at the left edge to 240 at the right;
                 // with startAngle 15, mid screen gives 127.5 degrees.
-                float y2 = Mathf.Lerp(startAngle, 240, vec.x / Screen.width);
-                Vector3 V4 = transform.eulerAngles; V4.y = y2; transform.eulerAngles = V4;
+                Vector3 angles = transform.eulerAngles; angles.y = Mathf.Lerp(startAngle, 240, vec.x / Screen.width); transform.eulerAngles = angles;
             }
 
             if (actionScript.maintenanceMode == false)
             {
                 // Mouse y maps pitch from 25 at the bottom to -25 at the top, so mid screen gives
                 // 0.
-                float x2 = Mathf.Lerp(25, -25, vec.y / Screen.height);
-                Vector3 V5 = transform.localEulerAngles; V5.x = x2; transform.localEulerAngles = V5;
+                Vector3 localAngles = transform.localEulerAngles; localAngles.x = Mathf.Lerp(25, -25, vec.y / Screen.height); transform.localEulerAngles = localAngles;
             }
             }
     }
